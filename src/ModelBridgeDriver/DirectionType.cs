@@ -1,0 +1,10 @@
+namespace ModelBridgeDriver
+{
+    /// <summary>
+    /// Which side of a conversion a bridge serves.
+    /// </summary>
+    public enum DirectionType
+    {
+        IMPORT, EXPORT
+    }
+}

@@ -1,0 +1,13 @@
+namespace ModelBridgeDriver
+{
+    /// <summary>
+    /// Open mode for a model, with DEFAULT last.
+    /// </summary>
+    public enum OpenModeType
+    {
+        READ,
+        WRITE,
+        READWRITE,
+        DEFAULT,
+    }
+}

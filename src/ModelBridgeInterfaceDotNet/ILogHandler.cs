@@ -1,0 +1,10 @@
+namespace ModelBridgeInterfaceDotNet
+{
+    /// <summary>
+    /// Receives a message either as plain text or as XML.
+    /// </summary>
+    public interface ILogHandler
+    {
+        void printLogMessage(string text, bool isXml);
+    }
+}
