@@ -175,8 +175,8 @@ namespace ModelBridgeInterfaceDotNet
         }
 
         /// <summary>
-        /// Error document for a process that could not be started. The message is inserted
-        /// unescaped, and exception text with '&lt;' or '&amp;' would make it malformed.
+        /// Error document for a process that could not be started. The message is escaped as XML
+        /// text, so exception text with '&lt;' or '&amp;' keeps the document well-formed.
         /// </summary>
         private string createErrorResponse(String message)
         {
@@ -187,7 +187,7 @@ namespace ModelBridgeInterfaceDotNet
                 + " errorCode=\"ERROR_EXE\""
                 + " >"
                 + "<Log>"
-                + "<common:Message type=\"FATAL\">Create process failed with error " + message + "</common:Message>"
+                + "<common:Message type=\"FATAL\">Create process failed with error " + System.Security.SecurityElement.Escape(message) + "</common:Message>"
                 + "<common:Message type=\"FATAL\">Please check that JAVA is properly installed and configured</common:Message>"
                 + "</Log>"
                 + "</MimbErrorResponse>";
