@@ -159,24 +159,23 @@ namespace ModelBridgeDriver.Tests
             return ModelBridgeInterface.Create(home, "ab").request("<GetBridgeListRequest/>", null);
         }
 
-        private static List<LogMessageType> errorMessages(string reply)
+        private static ErrorResponse errorResponse(string reply)
         {
-            ErrorResponse error = Assert.IsType<ErrorResponse>(Response.parse(reply));
-            return error.Log.Messages;
+            return Assert.IsType<ErrorResponse>(Response.parse(reply));
         }
 
         [Fact]
         public void RequestGivesErrorRepliesForAFailedStartExitOrEmptyReply()
         {
             string noHome = Path.Combine(folder, "no-home");
-            ErrorResponse failedStart = Assert.IsType<ErrorResponse>(Response.parse(ModelBridgeInterface.Create(noHome, "t").request("<GetBridgeListRequest/>", null)));
+            ErrorResponse failedStart = errorResponse(ModelBridgeInterface.Create(noHome, "t").request("<GetBridgeListRequest/>", null));
             Assert.Equal("ERROR_EXE", failedStart.ErrorCode);
             Assert.Equal(2, failedStart.Log.Messages.Count);
             Assert.All(failedStart.Log.Messages, m => Assert.Equal(LogLevelType.FATAL, m.Type));
             Assert.Throws<MimbException>(() => new LocalMimbDriver(noHome, "t").getBridgeList(DirectionType.IMPORT));
 
-            Assert.Contains("MIMB did not complete successfully (13)", errorMessages(request("exit 13"))[0].Message);
-            Assert.Equal("MIMB response is empty.", Assert.Single(errorMessages(request("echo; echo"))).Message);
+            Assert.Contains("MIMB did not complete successfully (13)", errorResponse(request("exit 13")).Log.Messages[0].Message);
+            Assert.Equal("MIMB response is empty.", Assert.Single(errorResponse(request("echo; echo")).Log.Messages).Message);
         }
 
         [Fact]
