@@ -62,10 +62,15 @@ namespace ModelBridgeInterfaceDotNet
             setMIRCallerId(oemLicenseToken);
 
             // With a handler present, log messages are expected on standard error rather than
-            // inside the response, so they can be forwarded as they arrive.
+            // inside the response, so they can be forwarded as they arrive. Without one they go
+            // back into the response, whatever an earlier call set.
             if (logHandler != null)
             {
                 System.Environment.SetEnvironmentVariable("MIMB_LOG_IN_RESPONSE", "false");
+            }
+            else
+            {
+                System.Environment.SetEnvironmentVariable("MIMB_LOG_IN_RESPONSE", "true");
             }
 
             System.Diagnostics.Process process = null;
@@ -120,6 +125,7 @@ namespace ModelBridgeInterfaceDotNet
                 // A failure to start, such as a missing script or a bad home path, becomes an
                 // ERROR_EXE response in place of an exception.
                 response = createErrorResponse(ex.ToString());
+                process?.Dispose();
                 return response;
             }
 
@@ -135,6 +141,7 @@ namespace ModelBridgeInterfaceDotNet
             process.WaitForExit();
 
             int exitStatus = process.ExitCode;
+            process.Dispose();
             // Exit codes from -6 to 12 inclusive are accepted, and the reply is then returned as
             // is. Any other code replaces the output with an error response.
             if (exitStatus < -6 || exitStatus > 12)

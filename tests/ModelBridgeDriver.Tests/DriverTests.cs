@@ -185,5 +185,14 @@ namespace ModelBridgeDriver.Tests
             // first seven chars "<OEM_TO", then ' '^'a'^'K' = 0A, 'a'^'b'^'E' = 46, 'b'^'N' = 2C.
             Assert.Equal("<Id>3C4F454D5F544F0A462C</Id>", request("echo \"<Id>$MITI_OEM_CALLER_ID</Id>\"").Trim());
         }
+
+        [Fact]
+        public void RequestWithoutAHandlerGetsTheLogInTheReplyAfterACallWithOne()
+        {
+            driver.getBridgeList(DirectionType.IMPORT);
+
+            string reply = ModelBridgeInterface.Create(Path.Combine(root, "stubs", "mimb"), "t").request("<GetBridgeListRequest direction=\"IMPORT\"/>", null);
+            Assert.Contains("Listing the IMPORT bridges", reply);
+        }
     }
 }
