@@ -33,10 +33,10 @@ namespace ModelBridgeDriver
         public override string ToString()
         {
             XmlDocument doc = new XmlDocument();
-            XmlDeclaration newChild = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
+            XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             // DocumentElement is null here, so InsertBefore places the declaration first.
             XmlElement documentElement = doc.DocumentElement;
-            doc.InsertBefore(newChild, documentElement);
+            doc.InsertBefore(xmldecl, documentElement);
 
             XmlElement rootElement = doc.CreateElement(string.Empty, "BrowseRequest", string.Empty);
             doc.AppendChild(rootElement);

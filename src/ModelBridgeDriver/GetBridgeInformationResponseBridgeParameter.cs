@@ -29,17 +29,17 @@ namespace ModelBridgeDriver
             Mandatory = e.GetAttribute("mandatory").Equals("true");
             Transferable = e.GetAttribute("transferable").Equals("true");            
             Type = ParameterType.STRING;
-            String tStr = e.GetAttribute("type");
+            String type = e.GetAttribute("type");
             // The attribute must match a ParameterType name exactly, or Enum.Parse throws. This
             // overrides the STRING value set just above.
-            Type = (ParameterType)Enum.Parse(typeof(ParameterType), tStr);
+            Type = (ParameterType)Enum.Parse(typeof(ParameterType), type);
             OpenMode = OpenModeType.DEFAULT;
             // openMode is read only for FILE and DIRECTORY parameters, and it must then hold a
             // valid name. Every other type keeps DEFAULT.
             if (Type == ParameterType.FILE || Type == ParameterType.DIRECTORY)
             {
-                String cStr = e.GetAttribute("openMode");
-                OpenMode = (OpenModeType)Enum.Parse(typeof(OpenModeType), cStr);
+                String openMode = e.GetAttribute("openMode");
+                OpenMode = (OpenModeType)Enum.Parse(typeof(OpenModeType), openMode);
             }
 
             

@@ -26,9 +26,9 @@ namespace ModelBridgeDriver
         public override string ToString()
         {
             XmlDocument doc = new XmlDocument();
-            XmlDeclaration newChild = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
+            XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             XmlElement documentElement = doc.DocumentElement;
-            doc.InsertBefore(newChild, documentElement);
+            doc.InsertBefore(xmldecl, documentElement);
 
             XmlElement rootElement = doc.CreateElement(string.Empty, "GetBridgeListRequest", string.Empty);
             doc.AppendChild(rootElement);

@@ -174,9 +174,9 @@ namespace ModelBridgeDriver
                 errorCode = getErrorMessage(bufferedHandler.Messages);
                 log.Messages = bufferedHandler.Messages;
             }
-            MimbException mimbExreption = new MimbException(errorCode);
-            mimbExreption.Log = log;
-            throw mimbExreption;
+            MimbException mimbException = new MimbException(errorCode);
+            mimbException.Log = log;
+            throw mimbException;
         }
 
         /// <summary>
@@ -216,16 +216,16 @@ namespace ModelBridgeDriver
         /// Builds both bridge steps. A display name equal to XMI_INTERMEDIATE_STEP_DISPLAY_NAME
         /// turns logging off for that step.
         /// </summary>
-        private RunMimbExtendedRequest prepareExecuteRequest(String importBridgeId, GetBridgeInformationResponse importBridgeinfo, Dictionary<string, string> importOptions, String exportBridgeId, GetBridgeInformationResponse exportBridgeinfo, Dictionary<string, string> exportOptions, ValidationLevelType validationLevel, ILogger logger, LogLevelType logLevel)
+        private RunMimbExtendedRequest prepareExecuteRequest(String importBridgeId, GetBridgeInformationResponse importBridgeInfo, Dictionary<string, string> importOptions, String exportBridgeId, GetBridgeInformationResponse exportBridgeInfo, Dictionary<string, string> exportOptions, ValidationLevelType validationLevel, ILogger logger, LogLevelType logLevel)
         {
-            MimbOptions importUserOptions = prepareUserOptions(importBridgeId, DirectionType.IMPORT, importBridgeinfo, importOptions);
+            MimbOptions importUserOptions = prepareUserOptions(importBridgeId, DirectionType.IMPORT, importBridgeInfo, importOptions);
             BridgeRunRequest importBridgeRequest = new BridgeRunRequest();
             importBridgeRequest.BridgeId = importBridgeId;
             // With no bridge info, the display name is left null and logging stays on.
-            if (importBridgeinfo != null && importBridgeinfo.BridgeDisplayName != null)
+            if (importBridgeInfo != null && importBridgeInfo.BridgeDisplayName != null)
             {
-                importBridgeRequest.BridgeDisplayName = importBridgeinfo.BridgeDisplayName;
-                importBridgeRequest.DisableLog = MimbDriver.XMI_INTERMEDIATE_STEP_DISPLAY_NAME.Equals(importBridgeinfo.BridgeDisplayName);
+                importBridgeRequest.BridgeDisplayName = importBridgeInfo.BridgeDisplayName;
+                importBridgeRequest.DisableLog = MimbDriver.XMI_INTERMEDIATE_STEP_DISPLAY_NAME.Equals(importBridgeInfo.BridgeDisplayName);
             }
             else
             {
@@ -235,13 +235,13 @@ namespace ModelBridgeDriver
             importBridgeRequest.UserOptions = importUserOptions;
             importBridgeRequest.Language = this.Language;
 
-            MimbOptions exportUserOptions = prepareUserOptions(exportBridgeId, DirectionType.EXPORT, exportBridgeinfo, exportOptions);
+            MimbOptions exportUserOptions = prepareUserOptions(exportBridgeId, DirectionType.EXPORT, exportBridgeInfo, exportOptions);
             BridgeRunRequest exportBridgeRequest = new BridgeRunRequest();
             exportBridgeRequest.BridgeId = exportBridgeId;
-            if (exportBridgeinfo != null && exportBridgeinfo.BridgeDisplayName != null)
+            if (exportBridgeInfo != null && exportBridgeInfo.BridgeDisplayName != null)
             {
-                exportBridgeRequest.BridgeDisplayName = exportBridgeinfo.BridgeDisplayName;
-                exportBridgeRequest.DisableLog = MimbDriver.XMI_INTERMEDIATE_STEP_DISPLAY_NAME.Equals(exportBridgeinfo.BridgeDisplayName);
+                exportBridgeRequest.BridgeDisplayName = exportBridgeInfo.BridgeDisplayName;
+                exportBridgeRequest.DisableLog = MimbDriver.XMI_INTERMEDIATE_STEP_DISPLAY_NAME.Equals(exportBridgeInfo.BridgeDisplayName);
             }
             else
             {

@@ -18,15 +18,15 @@ namespace ModelBridgeDriver
         {
             // Matches on the qualified name, so messages must use the "common" prefix exactly as
             // the error documents in ModelBridgeImpl do.
-            XmlNodeList nl = element.GetElementsByTagName("common:Message");
-            if (nl != null)
+            XmlNodeList nodeListMessage = element.GetElementsByTagName("common:Message");
+            if (nodeListMessage != null)
             {
-                for (int i = 0; i < nl.Count; i++)
+                for (int i = 0; i < nodeListMessage.Count; i++)
                 {
-                    XmlElement e2 = (XmlElement)nl[i];
-                    LogMessageType cr = new LogMessageType();
-                    cr.parse(e2);
-                    Messages.Add(cr);
+                    XmlElement messageElement = (XmlElement)nodeListMessage[i];
+                    LogMessageType message = new LogMessageType();
+                    message.parse(messageElement);
+                    Messages.Add(message);
                 }
             }
             

@@ -41,8 +41,8 @@ namespace ModelBridgeDriver
             XmlElement root = doc.DocumentElement;
             doc.InsertBefore(xmldecl, root);
 
-            XmlElement element_1 = doc.CreateElement(string.Empty, "Request", string.Empty);
-            doc.AppendChild(element_1);
+            XmlElement rootElement = doc.CreateElement(string.Empty, "Request", string.Empty);
+            doc.AppendChild(rootElement);
 
             return doc.OuterXml;
         }

@@ -37,10 +37,10 @@ namespace ModelBridgeDriver
             XmlElement root = doc.DocumentElement;
             doc.InsertBefore(xmldecl, root);
 
-            XmlElement element_1 = doc.CreateElement(string.Empty, "TestMimbRequest", string.Empty);
-            doc.AppendChild(element_1);
+            XmlElement rootElement = doc.CreateElement(string.Empty, "TestMimbRequest", string.Empty);
+            doc.AppendChild(rootElement);
 
-            serialize(doc, element_1);
+            serialize(doc, rootElement);
 
             return doc.OuterXml;
         }
