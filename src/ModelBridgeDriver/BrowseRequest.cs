@@ -22,8 +22,7 @@ namespace ModelBridgeDriver
             element.SetAttribute("file", BrowseFile);
             // The log level is sent as its numeric enum value, so reordering LogLevelType changes
             // what the tool receives.
-            int lv = (int) LogLevel;
-            element.SetAttribute("logLevel", lv.ToString());
+            element.SetAttribute("logLevel", ((int)LogLevel).ToString());
         }
 
         /// <summary>
@@ -35,8 +34,7 @@ namespace ModelBridgeDriver
             XmlDocument doc = new XmlDocument();
             XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             // DocumentElement is null here, so InsertBefore places the declaration first.
-            XmlElement documentElement = doc.DocumentElement;
-            doc.InsertBefore(xmldecl, documentElement);
+            doc.InsertBefore(xmldecl, doc.DocumentElement);
 
             XmlElement rootElement = doc.CreateElement(string.Empty, "BrowseRequest", string.Empty);
             doc.AppendChild(rootElement);

@@ -27,8 +27,7 @@ namespace ModelBridgeDriver
         {
             XmlDocument doc = new XmlDocument();
             XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
-            XmlElement documentElement = doc.DocumentElement;
-            doc.InsertBefore(xmldecl, documentElement);
+            doc.InsertBefore(xmldecl, doc.DocumentElement);
 
             XmlElement rootElement = doc.CreateElement(string.Empty, "GetBridgeListRequest", string.Empty);
             doc.AppendChild(rootElement);

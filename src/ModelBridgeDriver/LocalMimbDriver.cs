@@ -208,8 +208,7 @@ namespace ModelBridgeDriver
             ModelBridgeInterfaceDotNet.ModelBridgeInterface interf = ModelBridgeInterfaceDotNet.ModelBridgeInterface.Create(this.mimbHome, this.oemPartnerToken);
             String responseString = interf.request(requestString, logHandler);
 
-            Response response = Response.parse(responseString);
-            return response;
+            return Response.parse(responseString);
         }
 
         /// <summary>

@@ -38,8 +38,7 @@ namespace ModelBridgeDriver
             XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             // DocumentElement is null on a new document, so the declaration is inserted first and
             // the root is appended after it.
-            XmlElement root = doc.DocumentElement;
-            doc.InsertBefore(xmldecl, root);
+            doc.InsertBefore(xmldecl, doc.DocumentElement);
 
             XmlElement rootElement = doc.CreateElement(string.Empty, "Request", string.Empty);
             doc.AppendChild(rootElement);

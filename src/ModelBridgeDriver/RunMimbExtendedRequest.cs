@@ -67,8 +67,7 @@ namespace ModelBridgeDriver
             XmlDocument doc = new XmlDocument();
 
             XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
-            XmlElement root = doc.DocumentElement;
-            doc.InsertBefore(xmldecl, root);
+            doc.InsertBefore(xmldecl, doc.DocumentElement);
 
             XmlElement rootElement = doc.CreateElement(string.Empty, "RunMimbExtendedRequest", string.Empty);
             doc.AppendChild(rootElement);

@@ -13,8 +13,7 @@ namespace ModelBridgeInterfaceDotNet
         /// </summary>
         public static ModelBridgeInterface Create(string mimbHome, string oemLicenseToken)
         {
-            ModelBridgeInterface inter = new ModelBridgeImpl(mimbHome, oemLicenseToken);
-            return inter;
+            return new ModelBridgeImpl(mimbHome, oemLicenseToken);
         }
 
     }
